@@ -23,7 +23,12 @@ namespace ScanX
         public LicenseWindow()
         {
             InitializeComponent();
-            Closed += LicenseWindow_Closed;
+            Closing += LicenseWindow_Closed;
+
+            _licenseWaitTime = Globals.REMINDER_DELAY;
+            _licenseTimer = new DispatcherTimer { Interval = TimeSpan.FromSeconds(1) };
+            _licenseTimer.Tick += OnLicenseTimerTick;
+            _licenseTimer.Start();
         }
 
         private void LicenseWindow_Closed(object sender, EventArgs e)
