@@ -65,7 +65,11 @@ namespace ScanX.Helpers
             }
             else
             {
-                System.IO.Directory.CreateDirectory(Directory);
+                try
+                {
+                    System.IO.Directory.CreateDirectory(Directory);
+                }
+                catch { }
                 if (System.IO.Directory.Exists(Directory))
                     return Directory;
             }
@@ -76,7 +80,11 @@ namespace ScanX.Helpers
             }
             else
             {
-                System.IO.Directory.CreateDirectory(Directory);
+                try
+                {
+                    System.IO.Directory.CreateDirectory(Directory);
+                }
+                catch { }
                 if (System.IO.Directory.Exists(Directory))
                     return Directory;
                 else
@@ -311,9 +319,9 @@ namespace ScanX.Helpers
 
         private static void FailApp(string Message)
         {
-            var dialog = new ExceptionDialog("The base directories could not be created. You may not have the privilges required " +
-                    "to run or install this software on this computer.", "The application can not continue because of " +
-                    "directory permissions failure.", Message);
+            var dialog = new ExceptionDialog("The application can not continue because of " +
+                    "directory permissions failure.", "The base directories could not be created. You may not have the privilges required " +
+                    "to run or install this software on this computer.", Message);
             dialog.ShowDialog();
 
             FastExit("Fix PC Plus encountered a fatal exception and the process was terminated.");
