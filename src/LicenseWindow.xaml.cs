@@ -23,7 +23,7 @@ namespace ScanX
         public LicenseWindow()
         {
             InitializeComponent();
-            Closing += LicenseWindow_Closed;
+            Closing += LicenseWindow_Closing;
 
             _licenseWaitTime = Globals.REMINDER_DELAY;
             _licenseTimer = new DispatcherTimer { Interval = TimeSpan.FromSeconds(1) };
@@ -31,7 +31,7 @@ namespace ScanX
             _licenseTimer.Start();
         }
 
-        private void LicenseWindow_Closed(object sender, EventArgs e)
+        private void LicenseWindow_Closing(object sender, EventArgs e)
         {
             if (_licenseValid)
             {
