@@ -89,7 +89,7 @@ namespace ScanX.Helpers
                     return Directory;
                 else
                 {
-                    FailApp("Bad Permissions. Check your credentials and directory permissions for directory: " + Directory);
+                    FailApp(Globals.ERROR_PATH_LOADING_DETAILS + Directory);
                 }
             }
 
@@ -319,12 +319,10 @@ namespace ScanX.Helpers
 
         private static void FailApp(string Message)
         {
-            var dialog = new ExceptionDialog("The application can not continue because of " +
-                    "directory permissions failure.", "The base directories could not be created. You may not have the privilges required " +
-                    "to run or install this software on this computer.", Message);
+            var dialog = new ExceptionDialog(Globals.ERROR_PATH_LOADING_TITLE, Globals.ERROR_PATH_LOADING_FAILURE, Message);
             dialog.ShowDialog();
 
-            FastExit("Fix PC Plus encountered a fatal exception and the process was terminated.");
+            FastExit(Globals.ERROR_FATAL_EXCEPTION);
         }
 
         private static void FastExit(string Message, Exception Error = null)
@@ -334,11 +332,11 @@ namespace ScanX.Helpers
                 // Terminate the App..
                 if (Error != null)
                 {
-                    Environment.Exit(2);
+                    Environment.Exit(Globals.EXIT_EXCEPTION);
                 }
                 else
                 {
-                    Environment.Exit(1);
+                    Environment.Exit(Globals.EXIT_CONDITIONAL);
                 }
             }
             catch { }
